@@ -30,10 +30,10 @@ namespace Dravario.Proto.DAQ {
     static TdcClockReflection() {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
-            "CiFwaG90b25zY29yZS9wcm90by90ZGNfY2xvY2sucHJvdG8SFXBob3RvbnNj",
-            "b3JlLnByb3RvLmRhcSpKCg5UZGNDbG9ja0NvbmZpZxIMCghVREVGSU5FRBAA",
-            "EhQKEElOVF8yNU1IWl8xOTAwUFMQChIUChBFWFRfMTBNSFpfMTkwMFBTEBRC",
-            "GKoCFVBob3RvbnNjb3JlLlByb3RvLkRBUWIGcHJvdG8z"));
+            "Ch5kcmF2YXJpby9wcm90by90ZGNfY2xvY2sucHJvdG8SEmRyYXZhcmlvLnBy",
+            "b3RvLmRhcSpKCg5UZGNDbG9ja0NvbmZpZxIMCghVREVGSU5FRBAAEhQKEElO",
+            "VF8yNU1IWl8xOTAwUFMQChIUChBFWFRfMTBNSFpfMTkwMFBTEBRCFaoCEkRy",
+            "YXZhcmlvLlByb3RvLkRBUWIGcHJvdG8z"));
       // The empty array means no imports, and the single enum type is matched by position to the
       // enum declared in the decoded data.
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
