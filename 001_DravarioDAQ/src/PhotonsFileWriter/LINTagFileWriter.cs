@@ -15,12 +15,10 @@ using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 using Dravario.Base.D7;
-using Dravario.Base.Logging;
 using Dravario.Base.Types;
 using Dravario.DAQ.LINTagV1;
 using Dravario.Proto.DAQ.LINTagV1;
 using Google.Protobuf;
-using Grpc.Net.Client;
 
 namespace Dravario.DAQ.PhotonsFileWriter;
 

@@ -8,13 +8,15 @@
  * synchronously and returns an already completed task.
  */
 using System;
+using System.IO;
+using System.Threading.Channels;
 using System.Threading.Tasks;
 using Google.Protobuf.Collections;
 using Grpc.Core;
 using Dravario.Base.Correlator;
-using Dravario.Base.Logging;
 using Dravario.DAQ.LINTagV1;
 using Dravario.DAQ.OnlineHistogramming;
+using Dravario.DAQ.PhotonsFileWriter;
 using Dravario.Proto.Base;
 using Dravario.Proto.DAQ.LINTagV1;
 using Dravario.Proto.DAQ.LINTagV1Service;
@@ -32,10 +34,21 @@ namespace Dravario.DAQ.Service.LINTag
         private Client _client;
         private Dravario.DAQ.OnlineHistogramming.LINTagV1OnlineCorrelator? _correlator;
 
+        // The recording: one LINTagV1FileWriter per chunk, fed through its two channels.
+        private readonly object _writerLock = new();
+        private FileWriterState _writerState = FileWriterState.NoPathSet;
+        private string _savingPath = "";
+        private uint _chunkNumber;
+        private LINTagV1FileWriter? _writer;
+        private Channel<State>? _stateChannel;
+        private Channel<DataPack>? _dataChannel;
+
         public LINTagService(IClient client, LINTagV1OnlineCorrelator? correlator)
         {
             _client = (Client) client;
             _correlator = correlator;
+            _client.StateReceived += (_, state) => _stateChannel?.Writer.TryWrite(state);
+            _client.DataReceived += (_, data) => _dataChannel?.Writer.TryWrite(data);
         }
 
         public override Task<State> GetState(StateRequest request, ServerCallContext context)
@@ -222,6 +235,69 @@ namespace Dravario.DAQ.Service.LINTag
         public override Task<Nothing> SendCorrelatorClear(CorrelatorClearRequest request, ServerCallContext context)
         {
             _correlator.Clear();
+            return Task.FromResult(new Nothing());
+        }
+
+        public override Task<FileWriterStatus> GetFileWriterStatus(FileWriterStatusRequest request, ServerCallContext context)
+        {
+            lock (_writerLock)
+                return Task.FromResult(new FileWriterStatus { FileWriterState = _writerState, SavingPath = _savingPath, ChunkNumber = _chunkNumber });
+        }
+
+        public override Task<Nothing> SetFileWriterRecordingpath(FileWriterSavingPath request, ServerCallContext context)
+        {
+            lock (_writerLock)
+            {
+                if (_writerState == FileWriterState.Recording)
+                    throw new RpcException(new Status(StatusCode.FailedPrecondition, "Recording is running."));
+                // A new path starts the numbering of its chunks at 0.
+                _savingPath = request.SavingPath;
+                _chunkNumber = 0;
+                _writerState = FileWriterState.Ready;
+            }
+            return Task.FromResult(new Nothing());
+        }
+
+        public override Task<Nothing> SetFileWriterRecordingStart(FileWriterRecordingStartRequest request, ServerCallContext context)
+        {
+            lock (_writerLock)
+            {
+                if (_writerState == FileWriterState.NoPathSet)
+                    throw new RpcException(new Status(StatusCode.FailedPrecondition, "No recording path set."));
+                if (_writerState == FileWriterState.Ready)
+                {
+                    // The writer drops ".temp" when it closes the file.
+                    var path = Path.ChangeExtension(_savingPath, null) + $"_{_chunkNumber}.photons.temp";
+                    var stateChannel = Channel.CreateUnbounded<State>();
+                    var dataChannel = Channel.CreateUnbounded<DataPack>();
+                    _writer = new LINTagV1FileWriter(path, stateChannel, dataChannel);
+                    (_stateChannel, _dataChannel) = (stateChannel, dataChannel);
+                    _writer.ListenForMessages();
+                    _writerState = FileWriterState.Recording;
+                }
+            }
+            return Task.FromResult(new Nothing());
+        }
+
+        public override Task<Nothing> SetFileWriterRecordingStop(FileWriterRecordingStopRequest request, ServerCallContext context)
+        {
+            LINTagV1FileWriter? writer;
+            Channel<State>? stateChannel;
+            Channel<DataPack>? dataChannel;
+            lock (_writerLock)
+            {
+                if (_writerState != FileWriterState.Recording)
+                    return Task.FromResult(new Nothing());
+                (writer, stateChannel, dataChannel) = (_writer, _stateChannel, _dataChannel);
+                (_writer, _stateChannel, _dataChannel) = (null, null, null);
+                _chunkNumber++;
+                _writerState = FileWriterState.Ready;
+            }
+            // What was received before the stop is written before the file closes.
+            stateChannel!.Writer.Complete();
+            dataChannel!.Writer.Complete();
+            Task.WhenAll(stateChannel.Reader.Completion, dataChannel.Reader.Completion).Wait(5000);
+            writer!.Dispose();
             return Task.FromResult(new Nothing());
         }
     }
