@@ -1,6 +1,6 @@
-// Stand-in for the maker's base library, written for this project: a fixed-size ring buffer of
-// (time, value) entries, oldest first. Pushing into a full queue adds nothing and marks it
-// invalid until Clear().
+// Stand-in for the maker's base library, written for this project: a queue of (time, value)
+// entries, oldest first, holding at most `capacity` entries (storage grows as entries come).
+// Pushing into a full queue adds nothing and marks it invalid until Clear().
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,47 +10,36 @@ namespace Dravario.Base.DAQ;
 
 public class TimeSeriesQueue<TTime, TValue> : IEnumerable<(TTime Time, TValue Value)> where TTime : struct, INumber<TTime>
 {
-    private readonly (TTime Time, TValue Value)[] _buf;
-    private int _head; // index of the oldest entry
+    private readonly Queue<(TTime Time, TValue Value)> _queue = new();
+    private readonly int _capacity;
+    private TTime _stop;
 
-    public int Count { get; private set; }
+    public int Count => _queue.Count;
     public bool IsValid { get; private set; } = true;
 
-    public TimeSeriesQueue(int capacity) => _buf = new (TTime, TValue)[capacity];
+    public TimeSeriesQueue(int capacity) => _capacity = capacity;
 
-    private ref (TTime Time, TValue Value) At(int k) => ref _buf[(_head + k) % _buf.Length];
-
-    public TTime Start => Count == 0 ? TTime.Zero : At(0).Time;
-    public TTime Stop => Count == 0 ? TTime.Zero : At(Count - 1).Time;
+    public TTime Start => Count == 0 ? TTime.Zero : _queue.Peek().Time;
+    public TTime Stop => Count == 0 ? TTime.Zero : _stop;
     public TTime Duration => Stop - Start;
 
     public void Push(TTime t, TValue v)
     {
-        if (Count == _buf.Length) { IsValid = false; return; }
-        Count++;
-        At(Count - 1) = (t, v);
+        if (Count == _capacity) { IsValid = false; return; }
+        _queue.Enqueue((t, v));
+        _stop = t;
     }
 
-    public (TTime, TValue) Pop()
-    {
-        if (Count == 0) throw new InvalidOperationException("Queue is empty.");
-        var e = At(0);
-        At(0) = default;
-        _head = (_head + 1) % _buf.Length;
-        Count--;
-        return e;
-    }
+    public (TTime, TValue) Pop() => _queue.Dequeue();
 
     public void Clear()
     {
-        Array.Clear(_buf);
-        _head = 0; Count = 0; IsValid = true;
+        _queue.Clear();
+        _queue.TrimExcess();
+        IsValid = true;
     }
 
-    public IEnumerator<(TTime Time, TValue Value)> GetEnumerator()
-    {
-        for (int k = 0; k < Count; k++) yield return At(k);
-    }
+    public IEnumerator<(TTime Time, TValue Value)> GetEnumerator() => _queue.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }
