@@ -14,16 +14,19 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Logging;
 
-if (args.Length < 3 || args[0] is not ("tagger" or "camera") || !int.TryParse(args[1], out var port))
-{
-    Console.Error.WriteLine("usage: tagger|camera <port> <events-file>");
-    return 2;
-}
-StandInDevice.Build(args[0], port, args[2]).Run();
-return 0;
-
 public static class StandInDevice
 {
+    public static int Main(string[] args)
+    {
+        if (args.Length < 3 || args[0] is not ("tagger" or "camera") || !int.TryParse(args[1], out var port))
+        {
+            Console.Error.WriteLine("usage: tagger|camera <port> <events-file>");
+            return 2;
+        }
+        Build(args[0], port, args[2]).Run();
+        return 0;
+    }
+
     /// <summary>The stand-in `mode` (tagger or camera) on 127.0.0.1:port (0: any free port).</summary>
     public static WebApplication Build(string mode, int port, string eventsFile)
     {
@@ -42,7 +45,7 @@ public static class StandInDevice
         });
         app.MapGet("/data", async (HttpContext context) =>
         {
-            var ct = context.RequestAborted;
+            var ct = CancellationTokenSource.CreateLinkedTokenSource(context.RequestAborted, app.Lifetime.ApplicationStopping).Token;
             context.Response.ContentType = "application/octet-stream";
             try
             {
