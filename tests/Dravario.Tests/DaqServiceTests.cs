@@ -27,19 +27,17 @@ public class DaqServiceTests
     [Fact]
     public async Task StateAndSettingsReachTheTagger()
     {
-        await using var tagger = await Device.StartAsync("tagger", Events(60_000));
+        await using var tagger = await Device.StartAsync("tagger", Events(300_000));
         var (app, service) = await StartService(tagger.Uri);
         await using var _ = app;
 
-        await Device.Until(() => service.GetState(new StateRequest()).Telemetry?.Cps.ElementAtOrDefault(2) > 0);
-        var state = service.GetState(new StateRequest());
-        Assert.Equal("LT1-STANDIN", state.Profile.SerialNumber);
-        Assert.True(state.Telemetry.Cps[0] > 0);
+        static bool Counting(State s, int input) => s.Telemetry?.Cps.ElementAtOrDefault(input) > 0;
+        await Device.Until(() => Counting(service.GetState(new StateRequest()), 0) && Counting(service.GetState(new StateRequest()), 2));
+        Assert.Equal("LT1-STANDIN", service.GetState(new StateRequest()).Profile.SerialNumber);
 
         var settings = service.SetSettings(new Settings { InputEnabled = { true, true, false, true, true, true, true, true } });
         Assert.False(settings.InputEnabled[2]);
-        await Device.Until(() => service.GetState(new StateRequest()).Telemetry.Cps[2] == 0);
-        Assert.True(service.GetState(new StateRequest()).Telemetry.Cps[0] > 0);
+        await Device.Until(() => service.GetState(new StateRequest()) is var s && !Counting(s, 2) && Counting(s, 0));
     }
 
     [Fact]
@@ -85,9 +83,11 @@ public class DaqServiceTests
         service.SetFileWriterRecordingStart(new FileWriterRecordingStartRequest());
         Assert.Equal(FileWriterState.Recording, service.GetFileWriterStatus(new FileWriterStatusRequest()).FileWriterState);
 
+        // Every pack the correlator saw went to the writer too.
+        service.SetCorrelatorSettings(new CorrelatorSettings { StopChannel = 1, StopSlope = Slope.Falling, WindowPs = 2000, IsCorrelating = true });
         await using var tagger = await Device.StartAsync("tagger", Events(2000));
         service.SetLintagIpAddress(new SetIpRequest { IpAddress = tagger.Uri.ToString() });
-        await Task.Delay(1500); // the stand-in streams 2000 × 3 tags in about 0.3 s
+        await Device.Until(() => service.GetCorrelatorHistogram(new CorrelatorHistogramRequest()).Bins.Sum(b => b) == 2000);
         service.SetFileWriterRecordingStop(new FileWriterRecordingStopRequest());
 
         var status = service.GetFileWriterStatus(new FileWriterStatusRequest());

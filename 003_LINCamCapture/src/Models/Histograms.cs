@@ -1,6 +1,7 @@
 using Dravario.Base.DAQ;
 using Dravario.Base.Histogram;
 using Dravario.DAQ.LINCamV4;
+using Google.Protobuf.Collections;
 using System.Collections.Generic;
 
 namespace LINCam_Capture.Models;
@@ -125,5 +126,16 @@ public class Histograms
 
 		ClbrCxCy.Clear();
 		ClbrDt.Clear();
+	}
+
+	// Copies for the remote-control reply: the counts of the named image, and of DeltaT.
+	public void Get2D(Name2D name, RepeatedField<uint> target) => Append(XY[(int)name].Value, target);
+
+	public void GetDeltaT(RepeatedField<uint> target) => Append(DeltaT.Value, target);
+
+	private static void Append(int[] counts, RepeatedField<uint> target)
+	{
+		foreach (var c in counts)
+			target.Add((uint)c);
 	}
 }

@@ -1,6 +1,5 @@
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
-using LINCam_Capture.Services;
 using LINCam_Capture.ViewModels;
 using Dravario.UI.Controls;
 

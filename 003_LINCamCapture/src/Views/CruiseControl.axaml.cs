@@ -1,4 +1,6 @@
 using Avalonia.Controls;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using LINCam_Capture.ViewModels;
 
 namespace LINCam_Capture.Views
 {
@@ -11,6 +13,7 @@ namespace LINCam_Capture.Views
         {
             // Must run first; the Recorder control does not exist until markup loads.
             InitializeComponent();
+            Recorder.DataContext = Ioc.Default.GetRequiredService<DotPhotonsRecorderViewModel>();
         }
     }
 }

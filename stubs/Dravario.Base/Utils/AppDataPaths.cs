@@ -10,7 +10,7 @@ public static class AppDataPaths
     /// <summary>&lt;ApplicationData&gt;/app/file; the app folder is created.</summary>
     public static string ForApp(string app, string file)
     {
-        var dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), app);
+        var dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), app);
         Directory.CreateDirectory(dir);
         return Path.Combine(dir, file);
     }
