@@ -1,8 +1,10 @@
 // Tests of LINCam Capture (written for this project), run headless through App's own Ioc setup.
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Media.Imaging;
@@ -36,13 +38,20 @@ public static class LINCamTestApp
         File.WriteAllText(AppDataPaths.ForApp("LINCam_Capture", "state.json"), "{\"DeviceUri\":\"http://127.0.0.1:1/\"}");
     }
 
-    public static AppBuilder BuildAvaloniaApp() =>
-        LINCam_Capture.Program.BuildAvaloniaApp().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
+    // App starts under the desktop lifetime, as the program does (main window, remote service on
+    // localhost:50051); the headless session sets up without starting, so the lifetime is handed in.
+    public static AppBuilder BuildAvaloniaApp()
+    {
+        var builder = LINCam_Capture.Program.BuildAvaloniaApp().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
+        typeof(AppBuilder).GetField("_lifetime", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(builder, new ClassicDesktopStyleApplicationLifetime());
+        return builder;
+    }
 }
 
+[Collection("LINCam")]
 public class LINCamCaptureTests
 {
-    private static MainViewModel Vm()
+    internal static MainViewModel Vm()
     {
         var vm = Ioc.Default.GetRequiredService<MainViewModel>();
         vm.RollingMs = 0;
@@ -51,12 +60,13 @@ public class LINCamCaptureTests
         vm.LogY = false;
         vm.IntensityLog = false;
         vm.IntensityMax = 1;
+        (vm.TimeBinningPs, vm.TimeGateEnabled, vm.TimeGateA, vm.TimeGateB, vm.PositionTransform) = (16, false, 0, 4095, [1, 0, 0, 0, 1, 0]);
         vm.ClearCommand.Execute(null);
         return vm;
     }
 
     // n photons at (x, y), delay dtPs, all at time ms.
-    private static DataPack Pack(int n, ushort x, ushort y, ulong dtPs, ulong ms = 1) => new()
+    internal static DataPack Pack(int n, ushort x, ushort y, ulong dtPs, ulong ms = 1) => new()
     {
         Length = n,
         X = Enumerable.Repeat(x, n).ToArray(),

@@ -244,15 +244,17 @@ public class LinCamV4FileWriterB : IDisposable
 
 
     /// <summary>
-    /// Both readers run in the background until their channel is completed; the returned tasks are
-    /// not kept, so exceptions from them are not observed here.
+    /// Both readers run in the background until their channel is completed; Dispose waits for the
+    /// returned tasks, so what the channels still hold is written before the file closes.
     /// </summary>
     public void listenForMessages()
     {
       var f = new TaskFactory();
-      f.StartNew(listenForData, TaskCreationOptions.LongRunning).Unwrap();
-      f.StartNew(listenForStats, TaskCreationOptions.LongRunning).Unwrap();
+      _readers = [f.StartNew(listenForData, TaskCreationOptions.LongRunning).Unwrap(),
+        f.StartNew(listenForStats, TaskCreationOptions.LongRunning).Unwrap()];
     }
+
+    private Task[] _readers = [];
 
     private async Task listenForStats()
     {
@@ -278,6 +280,7 @@ public class LinCamV4FileWriterB : IDisposable
     /// </summary>
     public void Dispose()
     {
+      Task.WaitAll(_readers, 5000);
       photonsFile_?.Dispose();
       photonsFile_ = null;
     }
