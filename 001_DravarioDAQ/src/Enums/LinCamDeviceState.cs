@@ -6,6 +6,5 @@ namespace Dravario.DAQ.Enums;
 public enum LinCamDeviceState
 {
     Disconnected,
-    Connecting,
     Online,
 }
