@@ -1,6 +1,9 @@
 // Test helper: runs a stand-in device (stubs/Devices) in this process, fed from events text.
 using Microsoft.AspNetCore.Builder;
 
+// Tests that restart a device take its port back: no other test may run meanwhile.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Dravario.Tests;
 
 public sealed class Device : IAsyncDisposable
