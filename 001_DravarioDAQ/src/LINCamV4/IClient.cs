@@ -8,7 +8,6 @@ namespace Dravario.DAQ.LINCamV4;
 
 public interface IClient
 {
-    State State { get; }
     /// <summary>The device's settings as last reported.</summary>
     Settings Settings { get; }
     event EventHandler<State>? StateReceived;

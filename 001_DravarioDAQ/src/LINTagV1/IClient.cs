@@ -11,6 +11,5 @@ public interface IClient
     State State { get; }
     event EventHandler<State>? StateReceived;
     event EventHandler<DataPack>? DataReceived;
-    event EventHandler<Uri?>? ClientConnected;
     void Update(Settings settings);
 }

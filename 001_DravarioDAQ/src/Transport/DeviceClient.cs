@@ -76,7 +76,8 @@ public abstract class DeviceClient<TState, TSettings, TPack> : IDisposable
         try
         {
             using var content = new ByteArrayContent(settings.ToByteArray());
-            using var response = _http.PostAsync(new Uri(uri, "settings"), content).GetAwaiter().GetResult();
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(2));
+            using var response = _http.PostAsync(new Uri(uri, "settings"), content, timeout.Token).GetAwaiter().GetResult();
             response.EnsureSuccessStatusCode();
             SetState(StateParser.ParseFrom(response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult()));
         }
