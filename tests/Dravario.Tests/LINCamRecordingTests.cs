@@ -68,8 +68,8 @@ public class LINCamRecordingTests
         var recorder = Recorder(dir);
         (recorder.ChunkTime, recorder.ChunkRecord) = (1, true);
         recorder.IsRecording = true;
-        await Device.Until(() => recorder.FileNumber == 1);
-        Assert.True(recorder.IsRecording);
+        // The chunk timer closes file 0 and then opens file 1 on a pool thread.
+        await Device.Until(() => recorder.FileNumber == 1 && recorder.IsRecording);
         recorder.IsRecording = false;
         Assert.Equal(["rec_0.photons", "rec_1.photons"], Directory.GetFiles(dir).Select(Path.GetFileName).Order());
     }
