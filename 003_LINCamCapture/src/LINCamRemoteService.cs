@@ -93,7 +93,7 @@ public class LINCamRemoteService : LINCamRemote.LINCamRemoteBase
         // clear.
         if (request.ClearAfter)
         {
-            capture.Clear();
+            MainViewModel.ClearCommand.Execute(null);
         }
 
         return response;

@@ -1,4 +1,4 @@
-// LINCam Capture's start, written for this project: runs App with the classic desktop lifetime.
+// LINCam Capture's start: runs App with the classic desktop lifetime.
 using System;
 using Avalonia;
 

@@ -1,4 +1,4 @@
-// Tests of LINCam Capture (written for this project), run headless through App's own Ioc setup.
+// Tests of LINCam Capture, run headless through App's own Ioc setup.
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -40,10 +40,12 @@ public static class LINCamTestApp
 
     // App starts under the desktop lifetime, as the program does (main window, remote service on
     // localhost:50051); the headless session sets up without starting, so the lifetime is handed in.
+    // The tests share it: a test that closes a window must not end it (and with it the remote service).
     public static AppBuilder BuildAvaloniaApp()
     {
         var builder = LINCam_Capture.Program.BuildAvaloniaApp().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
-        typeof(AppBuilder).GetField("_lifetime", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(builder, new ClassicDesktopStyleApplicationLifetime());
+        typeof(AppBuilder).GetField("_lifetime", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(builder,
+            new ClassicDesktopStyleApplicationLifetime { ShutdownMode = ShutdownMode.OnExplicitShutdown });
         return builder;
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Threading.Channels;
 using Grpc.Net.Client;
 using Avalonia.Headless.XUnit;
@@ -67,10 +68,22 @@ public class LINCamRecordingTests
         var dir = Directory.CreateTempSubdirectory().FullName;
         var recorder = Recorder(dir);
         (recorder.ChunkTime, recorder.ChunkRecord) = (1, true);
+        // The chunk timer closes file 0 and opens file 1 on a pool thread; the test stops the
+        // recording in that same step, once file 1 is open, so no third chunk can follow.
+        var stopped = new TaskCompletionSource();
+        void StopAtFile1(object? sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(recorder.IsRecording) && recorder.IsRecording && recorder.FileNumber == 1)
+            {
+                recorder.IsRecording = false;
+                stopped.SetResult();
+            }
+        }
+        recorder.PropertyChanged += StopAtFile1;
         recorder.IsRecording = true;
-        // The chunk timer closes file 0 and then opens file 1 on a pool thread.
-        await Device.Until(() => recorder.FileNumber == 1 && recorder.IsRecording);
-        recorder.IsRecording = false;
+        try { await stopped.Task.WaitAsync(TimeSpan.FromSeconds(15)); }
+        finally { recorder.PropertyChanged -= StopAtFile1; }
+        Assert.Equal(2, recorder.FileNumber);
         Assert.Equal(["rec_0.photons", "rec_1.photons"], Directory.GetFiles(dir).Select(Path.GetFileName).Order());
     }
 
@@ -127,6 +140,7 @@ public class LINCamRecordingTests
         var camera = await Camera(vm, 0);
         await Device.Until(() => vm.DeviceState == Dravario.DAQ.Enums.LinCamDeviceState.Online);
         var dir = Directory.CreateTempSubdirectory().FullName;
+        Recorder(dir); // no chunk time left by another test
 
         var before = await remote.SyncAsync(new LINCamRemoteSettings
         {
@@ -166,5 +180,14 @@ public class LINCamRecordingTests
         var unknown = await remote.GetHistogramsAsync(new HistorgamsRequest { ImageBins = (ImageBins)9 });
         Assert.Equal((0u, 0, 4096, 0L), (unknown.ImageSize, unknown.Image.Count, unknown.DeltaT.Count, unknown.DeltaT.Sum(c => (long)c)));
         await Disconnect(vm, camera);
+
+        // While integrating, the clear also empties the window, so its photons are not taken off again later.
+        vm.RollingMs = 10;
+        vm.OnData(null, LINCamCaptureTests.Pack(200, 100, 100, 1600, ms: 1));
+        await remote.GetHistogramsAsync(new HistorgamsRequest { ImageBins = ImageBins.Image256, ClearAfter = true });
+        vm.OnData(null, LINCamCaptureTests.Pack(100, 100, 100, 1600, ms: 30));
+        var after = await remote.GetHistogramsAsync(new HistorgamsRequest { ImageBins = ImageBins.Image256 });
+        Assert.InRange(after.Image.Max(), 1u, 100u);
+        Assert.InRange(after.DeltaT[100], 1u, 100u);
     }
 }

@@ -107,7 +107,7 @@ namespace Dravario.Proto.DAQ.LINCamV4 {
       // descriptor passed in the dependency array, and binds each message by position. So the
       // GeneratedClrTypeInfo entries must follow the order the messages appear in the schema, and
       // each property-name array must list one name per field in field order. Settings alone
-      // passes a second array of oneof names, one per field, which gives every setting its own
+      // passes a second array of oneof names, one per singular field, which gives each its own
       // presence case, so an unset value can be told apart from a zero or false one. DataHeader
       // carries nested entries: Slice with its three properties, and a trailing null that holds
       // the place of the DataMap entry message, which has no class of its own. ClockConfig is the

@@ -1,4 +1,4 @@
-// LINCam Capture's kept settings, written for this project: what MainViewModel keeps across runs
+// LINCam Capture's kept settings: what MainViewModel keeps across runs
 // (saved as state.json on exit) plus the service switches a config JSON may set.
 using Dravario.Base.Utils;
 

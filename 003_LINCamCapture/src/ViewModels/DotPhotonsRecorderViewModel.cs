@@ -278,13 +278,18 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
     /// <summary>
     /// Dropping IsRecording and raising it again closes the current chunk, bumps FileNumber and
     /// opens the next file. Without ChunkRecord, the recording simply stops after one chunk.
+    /// Both steps run under _lock: the toolkit sets IsRecording before OnIsRecordingChanged opens
+    /// the file, so a stop from another thread must wait until the next file is open to close it.
     /// </summary>
     private void timedOut()
     {
-        IsRecording = false;
-        if (ChunkRecord)
+        lock (_lock)
         {
-            IsRecording = true;
+            IsRecording = false;
+            if (ChunkRecord)
+            {
+                IsRecording = true;
+            }
         }
     }
 }

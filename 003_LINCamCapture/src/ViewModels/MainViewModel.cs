@@ -1,4 +1,4 @@
-// LINCam Capture's main view model, written for this project: the camera's status and settings,
+// LINCam Capture's main view model: the camera's status and settings,
 // the live view (image, 1D plots, integration window) fed from the client, and the kept values.
 using System;
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ public partial class MainViewModel : ObservableObject
     // device
     [ObservableProperty] private string _deviceUri;
     [ObservableProperty] private LinCamDeviceState _deviceState;
-    [ObservableProperty] private string _systemSerialNumber;
+    [ObservableProperty] private string _systemSerialNumber = "";
     [ObservableProperty] private string _systemGuid;
     [ObservableProperty] private TimeSpan _upTime;
     [ObservableProperty] private double _mcpCps;

@@ -1,4 +1,4 @@
-// Test helper for the stand-in of the maker's base library (written for this project): reads a
+// Test helper for the stand-in of the maker's base library: reads a
 // D7 file as laid out in stubs/Dravario.Base/D7/D7FileWriter.cs into attributes and streams.
 using System;
 using System.Collections.Generic;
