@@ -19,7 +19,7 @@ public class DaqServiceTests
 
     private static async Task<(WebApplication, LinkerService.LinkerServiceClient)> StartService(Uri tagger)
     {
-        var app = DaqProgram.Build([$"--TaggerUri={tagger}", "--Port=0"]);
+        var app = await Task.Run(() => DaqProgram.Build([$"--TaggerUri={tagger}", "--Port=0"]));
         await app.StartAsync();
         return (app, new LinkerService.LinkerServiceClient(GrpcChannel.ForAddress(app.Urls.First())));
     }
@@ -87,7 +87,8 @@ public class DaqServiceTests
         service.SetCorrelatorSettings(new CorrelatorSettings { StopChannel = 1, StopSlope = Slope.Falling, WindowPs = 2000, IsCorrelating = true });
         await using var tagger = await Device.StartAsync("tagger", Events(2000));
         service.SetLintagIpAddress(new SetIpRequest { IpAddress = tagger.Uri.ToString() });
-        await Device.Until(() => service.GetCorrelatorHistogram(new CorrelatorHistogramRequest()).Bins.Sum(b => b) == 2000);
+        await Device.Until(() => service.GetCorrelatorHistogram(new CorrelatorHistogramRequest()).Bins.Sum(b => b) == 2000
+            && service.GetState(new StateRequest()).Profile != null);
         service.SetFileWriterRecordingStop(new FileWriterRecordingStopRequest());
 
         var status = service.GetFileWriterStatus(new FileWriterStatusRequest());

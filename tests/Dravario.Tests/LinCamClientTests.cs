@@ -14,7 +14,7 @@ public class LinCamClientTests
         var camera = await Device.StartAsync("camera", photons.Select(p => $"{p.X},{p.Y},{p.Start},{p.Stop}"));
         var uri = camera.Uri;
 
-        using var client = new Client();
+        using var client = await Task.Run(() => new Client());
         var packs = new ConcurrentQueue<DataPack>();
         var connections = new ConcurrentQueue<Uri?>();
         State? state = null;
