@@ -67,7 +67,8 @@ public class LINCamRecordingTests
     {
         var dir = Directory.CreateTempSubdirectory().FullName;
         var recorder = Recorder(dir);
-        (recorder.ChunkTime, recorder.ChunkRecord) = (1, true);
+        // A dot in the chosen name stays in every chunk's name.
+        (recorder.FilePath, recorder.ChunkTime, recorder.ChunkRecord) = (Path.Combine(dir, "rec.a.photons"), 1, true);
         // The chunk timer closes file 0 and opens file 1 on a pool thread; the test stops the
         // recording in that same step, once file 1 is open, so no third chunk can follow.
         var stopped = new TaskCompletionSource();
@@ -84,7 +85,7 @@ public class LINCamRecordingTests
         try { await stopped.Task.WaitAsync(TimeSpan.FromSeconds(15)); }
         finally { recorder.PropertyChanged -= StopAtFile1; }
         Assert.Equal(2, recorder.FileNumber);
-        Assert.Equal(["rec_0.photons", "rec_1.photons"], Directory.GetFiles(dir).Select(Path.GetFileName).Order());
+        Assert.Equal(["rec.a_0.photons", "rec.a_1.photons"], Directory.GetFiles(dir).Select(Path.GetFileName).Order());
     }
 
     [AvaloniaFact]

@@ -73,15 +73,22 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
     }
     private void OnNewState(object? sender, Dravario.Proto.DAQ.LINCamV4.State e)
     {
-        if (_d7StatChannel is null) { return; }
-        _d7StatChannel.Writer.WriteAsync(e);
+        lock (_lock)
+        {
+            if (_d7StatChannel is null) { return; }
+            _d7StatChannel.Writer.WriteAsync(e);
+        }
     }
     private void OnNewData(object? sender, DataPack e)
     {
         // Data arriving while no file is open is dropped, and the photon count is not touched.
-        if (_d7DataChannel is null) { return; }
-        FilePhotonCount = FilePhotonCount + e.Length;
-        _d7DataChannel.Writer.WriteAsync(e);
+        // Under _lock, a stop or a chunk rollover cannot close the channel between check and write.
+        lock (_lock)
+        {
+            if (_d7DataChannel is null) { return; }
+            FilePhotonCount = FilePhotonCount + e.Length;
+            _d7DataChannel.Writer.WriteAsync(e);
+        }
     }
 
     object _lock = new object();
@@ -181,7 +188,7 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
         // FileNumber 3 becomes "C:\d\run_3.photons".
         var path = System.IO.Path.ChangeExtension(FilePath, null);
         path += "_" + Convert.ToString(FileNumber);
-        path = System.IO.Path.ChangeExtension(path, ".photons");
+        path += ".photons";
 
         // Each file gets fresh channels, because closeFile completes the old ones and they cannot
         // be written to again.

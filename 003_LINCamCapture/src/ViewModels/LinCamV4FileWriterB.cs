@@ -118,10 +118,12 @@ public class LinCamV4FileWriterB : IDisposable
       if (photonsFile_ == null) return;
 
       // The system version attribute is written once, when the first statistics message arrives;
-      // later messages change nothing in the file.
+      // later messages change nothing in the file. It takes the same guard as the photon appends.
       if (firstStatisticsPackage)
       {
-        photonsFile_.SetAttribute("SystemVersion", $"LINCam V3");
+        _pushGuard.Wait();
+        try { photonsFile_.SetAttribute("SystemVersion", $"LINCam V4"); }
+        finally { _pushGuard.Release(); }
         firstStatisticsPackage = false;
       }
     }
