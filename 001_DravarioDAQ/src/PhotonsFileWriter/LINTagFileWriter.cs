@@ -3,9 +3,9 @@
  * count-rate and temperature streams. DataPack events are sorted by channel into sixteen buffers
  * of 50,000 events, and each buffer is appended to its raw tag stream whenever it fills.
  * ListenForMessages starts one long-running reader per channel, and both stop when the shared
- * token is cancelled or their channel completes. Dispose cancels the readers, writes out partly
- * filled buffers under the same lock used while buffering, closes the file and strips ".temp" from
- * its name.
+ * token is cancelled or their channel completes. Dispose cancels the readers and waits for them to
+ * end, writes out partly filled buffers under the same lock used while buffering, closes the file
+ * and strips ".temp" from its name.
  */
 using System;
 using System.Collections.Generic;
@@ -327,12 +327,15 @@ public class LINTagV1FileWriter : IDisposable
         
         // Stop the channel readers
         _cts.Cancel();
+        // and wait until they have ended; the task of a cancelled reader throws here.
+        try { Task.WaitAll(new[] { _dataTask, _statsTask }.OfType<Task>().ToArray()); }
+        catch (AggregateException) { }
         
         // Flush the buffers first. This writes the last bits in the file
         ForceFlushBuffers();
         
-        // By here the readers have been cancelled and every buffer flushed under _lock, so a push
-        // already in progress completes before its events are written.
+        // By here the readers have ended and every buffer has been flushed under _lock, so a push
+        // that was in progress has its events written and no push can follow.
         if (photonsFile_ != null)
         {
             photonsFile_.Flush();
