@@ -93,10 +93,10 @@ public class LinCamV4FileWriterB : IDisposable
       // The offset is stored in whole picoseconds, with the fraction truncated, so 1.5e-9 s is
       // written as 1500.
       photonsFile_.SetAttribute("/photons/TacOffsetPs", $"{(long)(_mainVM.TimeOffsetS * 1E+12)}");
-      photonsFile_.SetAttribute("/photons/TimerFrequency", $"10000000");
-      photonsFile_.SetAttribute("/photons/PositionBits", $"12");
+      photonsFile_.SetAttribute("/photons/TimerFrequency", "10000000");
+      photonsFile_.SetAttribute("/photons/PositionBits", "12");
 
-      photonsFile_.SetAttribute("FileRecorderVersion", $"2023.0.1");
+      photonsFile_.SetAttribute("FileRecorderVersion", "2023.0.1");
       photonsFile_.SetAttribute("Created", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
 
       photonsFile_.SetAttribute("SystemSerialNumber", _mainVM.SystemSerialNumber ?? "");
@@ -122,7 +122,7 @@ public class LinCamV4FileWriterB : IDisposable
       if (firstStatisticsPackage)
       {
         _pushGuard.Wait();
-        try { photonsFile_.SetAttribute("SystemVersion", $"LINCam V4"); }
+        try { photonsFile_.SetAttribute("SystemVersion", "LINCam V4"); }
         finally { _pushGuard.Release(); }
         firstStatisticsPackage = false;
       }
@@ -159,8 +159,8 @@ public class LinCamV4FileWriterB : IDisposable
       int n = e.Length;
       // Rented arrays may be longer than n and hold stale data, so only the first actualN entries
       // are ever written to the file.
-      var q = ARENT<ushort>(n); var x = ARENT<ushort>(n); var y = ARENT<ushort>(n);
-      var start = ARENT<ulong>(n); var stop = ARENT<ulong>(n);
+      var q = Rent<ushort>(n); var x = Rent<ushort>(n); var y = Rent<ushort>(n);
+      var start = Rent<ulong>(n); var stop = Rent<ulong>(n);
       var ptrX = e.X; var ptrY = e.Y; var ptrStart = e.Start; var ptrStop = e.Stop;
 
       var dt = _mainVM.TimeBinningPs;
@@ -232,15 +232,15 @@ public class LinCamV4FileWriterB : IDisposable
       photonsFile_.Append("/photons/ms", msArr);
       // Arrays go back to the pool uncleared, so the next rent can see old values; an exception
       // before this point leaves them unreturned.
-      ARETR(q); ARETR(x); ARETR(y);
-      ARETR(start); ARETR(stop);
+      Return(q); Return(x); Return(y);
+      Return(start); Return(stop);
       return;
 
       [MethodImpl(MethodImplOptions.AggressiveInlining)]
-      static T[] ARENT<T>(int c) => ArrayPool<T>.Shared.Rent(c);
+      static T[] Rent<T>(int c) => ArrayPool<T>.Shared.Rent(c);
 
       [MethodImpl(MethodImplOptions.AggressiveInlining)]
-      static void ARETR<T>(T[] arr) => ArrayPool<T>.Shared.Return(arr, false);
+      static void Return<T>(T[] arr) => ArrayPool<T>.Shared.Return(arr, false);
     }
 
 
