@@ -10,9 +10,8 @@ public class LINTagHistogramHelper
     public static int GetHistogramStart(uint histogramLength, uint binsize)
     {
         uint halfbin = binsize / 2;
-       // The unsigned product wraps, giving -(histogramLength + halfbin); length 1000 with bin 10
-       // gives -1005.
-       return (int)(0xFFFFFFFFFFFFFFFF * histogramLength - halfbin);
+       // Length 1000 with bin 10 gives -1005.
+       return -(int)histogramLength - (int)halfbin;
     }
 
     public static int GetHistogramEnd(uint histogramLength, uint binsize)
@@ -24,10 +23,10 @@ public class LINTagHistogramHelper
     public static int getBinNumber(uint histogramLength, uint binsize)
     {
         // The span is 2 × (length + halfbin); length 1000 and bin 10 give 2010 / 10 = 201 bins.
-        var start = GetHistogramEnd(histogramLength,binsize) - GetHistogramStart(histogramLength,binsize);
-        var numberOfHistograms = (int)(start / (long)binsize);
+        var span = GetHistogramEnd(histogramLength,binsize) - GetHistogramStart(histogramLength,binsize);
+        var numberOfBins = (int)(span / binsize);
 
-        return numberOfHistograms;
+        return numberOfBins;
     }
     
 
