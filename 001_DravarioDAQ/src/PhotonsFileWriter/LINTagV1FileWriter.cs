@@ -190,8 +190,7 @@ public class LINTagV1FileWriter : IDisposable
             {
                 // Channel is used zero-based to select the buffer, so it must be 0–15; flushBuffer
                 // adds one for the stream name.
-                var pch = e.Data[i].Channel;
-                var ch = pch;
+                var ch = e.Data[i].Channel;
                 
                 // filling up the buffers
                 tagBuffer[ch][tagCounters[ch]] = e.Data[i];
@@ -203,7 +202,7 @@ public class LINTagV1FileWriter : IDisposable
                 {
                     // Flushing as soon as a buffer reaches tagBufferSize resets its counter, so
                     // the next write starts at slot 0 and never runs past the end of the array.
-                    flushBuffer(pch);
+                    flushBuffer(ch);
                 }
             }
         }
@@ -224,7 +223,6 @@ public class LINTagV1FileWriter : IDisposable
         }
         
         var n = $"/tdc/rawtags/ch{ch}";
-        var m = $"/tdc/ms/ch{ch}";
         
         // If the buffer is full write it however it is
         if (tagCounters[chanNum] == tagBufferSize)
@@ -242,23 +240,17 @@ public class LINTagV1FileWriter : IDisposable
             }
             else
             {
-                // get the relevant part of the buffer
-                var nonZero_slice = new ArraySegment<ulong>(tagT0Buffer[chanNum], 0, tagCounters[chanNum]);
-                
-                // convert it to array
-                var nonZero_array = nonZero_slice.ToArray();
-                
                 // A partial buffer is copied into an array sized to the fill count, for example
                 // 1,200 events for a counter of 1,200, so stale slots beyond it are never written.
-                var t0_slice = new RawEvent[tagCounters[chanNum]];
+                var filled = new RawEvent[tagCounters[chanNum]];
                 for (int i = 0; i < tagCounters[chanNum]; i++)
                 {
-                    t0_slice[i] = tagBuffer[chanNum][i];
+                    filled[i] = tagBuffer[chanNum][i];
                 }
 
                 // Resetting the counter afterwards marks the whole buffer free for the next
                 // events.
-                photonsFile_.AppendT(n, t0_slice);
+                photonsFile_.AppendT(n, filled);
             }
         }
         
@@ -321,7 +313,7 @@ public class LINTagV1FileWriter : IDisposable
         
         // Only the first call gets 1 from the increment, so the shutdown below runs once even when
         // Dispose is called repeatedly or concurrently.
-        var a = System.Threading.Interlocked.Increment(ref disposed_);
+        var a = Interlocked.Increment(ref disposed_);
         if (a != 1)
             return;
         
