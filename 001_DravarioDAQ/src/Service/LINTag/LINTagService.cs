@@ -32,7 +32,7 @@ namespace Dravario.DAQ.Service.LINTag
         /// implementation is passed.
         /// </summary>
         private Client _client;
-        private Dravario.DAQ.OnlineHistogramming.LINTagV1OnlineCorrelator? _correlator;
+        private LINTagV1OnlineCorrelator? _correlator;
 
         // The recording: one LINTagV1FileWriter per chunk, fed through its two channels.
         private readonly object _writerLock = new();
@@ -53,8 +53,7 @@ namespace Dravario.DAQ.Service.LINTag
 
         public override Task<State> GetState(StateRequest request, ServerCallContext context)
         {
-            var state = _client.State;
-            return Task.FromResult(state);
+            return Task.FromResult(_client.State);
         }
 
         public override Task<Settings> SetSettings(Settings request, ServerCallContext context)
@@ -62,8 +61,7 @@ namespace Dravario.DAQ.Service.LINTag
             // Settings are applied first and then read back from State, so the reply reflects what
             // the client holds after Update rather than echoing the request.
             _client.Update(request);
-            var state = _client.State;
-            return Task.FromResult(state.Settings);
+            return Task.FromResult(_client.State.Settings);
         }
 
         public override Task<Nothing> SetLintagIpAddress(SetIpRequest request, ServerCallContext context)
@@ -133,7 +131,7 @@ namespace Dravario.DAQ.Service.LINTag
             }
             
             //set all the correct values and return the datapack
-            var correlatorSettings = new Dravario.Proto.DAQ.LINTagV1Service.CorrelatorSettings
+            var correlatorSettings = new CorrelatorSettings
             {
                 IsCorrelating = _correlator.IsOnline,
                 CorrelatorType = corrType,
@@ -148,21 +146,21 @@ namespace Dravario.DAQ.Service.LINTag
             return Task.FromResult(correlatorSettings);
         }
 
-        public override Task<Nothing> SetCorrelatorSettings(Dravario.Proto.DAQ.LINTagV1Service.CorrelatorSettings request, ServerCallContext context)
+        public override Task<Nothing> SetCorrelatorSettings(CorrelatorSettings request, ServerCallContext context)
         {
             //convert from slopes and new channel settings to old style parameters
-            int sta = request.StartChannel;
+            int startChannel = request.StartChannel;
             // Inverse of the packing in GetCorrelatorSettings: channel 3 with Slope.Falling
             // becomes 11, and rising channels pass through as given.
             if (request.StartSlope == Slope.Falling)
             {
-                sta = sta + 8;
+                startChannel = startChannel + 8;
             }
             
-            int sto = request.StopChannel;
+            int stopChannel = request.StopChannel;
             if (request.StopSlope == Slope.Falling)
             {
-                sto = sto + 8;
+                stopChannel = stopChannel + 8;
             }
             
             //binsize from V...View ints to normal values
@@ -199,22 +197,22 @@ namespace Dravario.DAQ.Service.LINTag
             }
             
             //correlator type conversion
-            Type correlator = typeof(StartStopMergeCorrelator);
+            Type correlatorType = typeof(StartStopMergeCorrelator);
             // Only MultiStartMultiStopMerge selects the multi-start type; every other request
             // value selects StartStopMerge.
             if (request.CorrelatorType == CorrelatorType.MultiStartMultiStopMerge)
             {
-                correlator = typeof(MultiStartMultiStopMergeCorrelator);
+                correlatorType = typeof(MultiStartMultiStopMergeCorrelator);
             }
             
             //set all the correct values
 
             _correlator.SetIsOnline(request.IsCorrelating);
             // Takes the packed 0–15 channel form built above, not the wire channel numbers.
-            _correlator.SetChannelParameters(sta,sto);
+            _correlator.SetChannelParameters(startChannel,stopChannel);
             _correlator.SetBinsize(binsize);
             _correlator.SetHistogramLengthPs(request.WindowPs);
-            _correlator.SetCorrelatorType(correlator);
+            _correlator.SetCorrelatorType(correlatorType);
             
             return Task.FromResult(new Nothing());
         }
