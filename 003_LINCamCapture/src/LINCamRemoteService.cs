@@ -26,7 +26,7 @@ public class LINCamRemoteService : LINCamRemote.LINCamRemoteBase
                 throw new Exception("App not running");
             if (app.ApplicationLifetime is not IClassicDesktopStyleApplicationLifetime lifecycle)
                 throw new Exception("Unsupported application lifetime");
-            if (lifecycle.MainWindow as Views.MainWindow is not Avalonia.StyledElement mainWindow)
+            if (lifecycle.MainWindow is not Views.MainWindow mainWindow)
                 throw new Exception("Main window not found");
             if (mainWindow.DataContext is not MainViewModel mainViewModel)
                 throw new Exception("Main view model not found");
@@ -51,7 +51,7 @@ public class LINCamRemoteService : LINCamRemote.LINCamRemoteBase
         var response = new HistorgamsResponse();
         // The main view model is fetched through the main window, so a call fails with an
         // exception if the desktop window is not up.
-        var capture = MainViewModel.HistogramsModel;
+        var histograms = MainViewModel.HistogramsModel;
 
         // An unrecognised bin size leaves the image empty and ImageSize at zero; the timing
         // histogram is still filled.
@@ -62,32 +62,32 @@ public class LINCamRemoteService : LINCamRemote.LINCamRemoteBase
                 // Capacity is reserved up front; for example 4096 bins give 4096 * 4096 =
                 // 16,777,216 entries, avoiding repeated growth.
                 response.Image.Capacity = 4096 * 4096;
-                capture.Get2D(Histograms.Name2D.Image4096, response.Image);
+                histograms.Get2D(Histograms.Name2D.Image4096, response.Image);
                 break;
             case HistorgamsRequest.Types.ImageBins.Image2048:
                 response.ImageSize = 2048;
                 response.Image.Capacity = 2048 * 2048;
-                capture.Get2D(Histograms.Name2D.Image2048, response.Image);
+                histograms.Get2D(Histograms.Name2D.Image2048, response.Image);
                 break;
             case HistorgamsRequest.Types.ImageBins.Image1024:
                 response.ImageSize = 1024;
                 response.Image.Capacity = 1024 * 1024;
-                capture.Get2D(Histograms.Name2D.Image1024, response.Image);
+                histograms.Get2D(Histograms.Name2D.Image1024, response.Image);
                 break;
             case HistorgamsRequest.Types.ImageBins.Image512:
                 response.ImageSize = 512;
                 response.Image.Capacity = 512 * 512;
-                capture.Get2D(Histograms.Name2D.Image512, response.Image);
+                histograms.Get2D(Histograms.Name2D.Image512, response.Image);
                 break;
             case HistorgamsRequest.Types.ImageBins.Image256:
                 response.ImageSize = 256;
                 response.Image.Capacity = 256 * 256;
-                capture.Get2D(Histograms.Name2D.Image256, response.Image);
+                histograms.Get2D(Histograms.Name2D.Image256, response.Image);
                 break;
         }
 
         response.DeltaT.Capacity = 4096;
-        capture.GetDeltaT(response.DeltaT);
+        histograms.GetDeltaT(response.DeltaT);
 
         // Clearing happens after both copies, so the reply holds the counts gathered before the
         // clear.

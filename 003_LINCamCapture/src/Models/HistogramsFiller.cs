@@ -80,7 +80,7 @@ internal class HistogramsFiller
 		if (_rollingQueue.IsValid)
 		{
 			// remove too old stuff
-			while (_rollingQueue.Count > 1) // strict count conteolf
+			while (_rollingQueue.Count > 1) // strict count control
 			{
 				var (t, r) = _rollingQueue.Pop();
 				_histograms.Fill(r.Data, r.TimeBinningPs, -1);

@@ -50,8 +50,8 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
 
     private LinCamCaptureConfiguration _config;
     private Client _client;
-    private System.Threading.Channels.Channel<DataPack> _d7DataChannel;
-    private System.Threading.Channels.Channel<Dravario.Proto.DAQ.LINCamV4.State> _d7StatChannel;
+    private Channel<DataPack> _d7DataChannel;
+    private Channel<Dravario.Proto.DAQ.LINCamV4.State> _d7StatChannel;
     private LinCamV4FileWriterB _writer;
 
     private Task _delayerTask;
@@ -150,8 +150,7 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
                 {
                     // Elapsed time is computed each time the property is read, so it only updates
                     // when a change notification fires, for example on each new photon count.
-                    var res = DateTime.Now;
-                    return TimeFormatter.FormatTimeSpan(res.Subtract(FileRecordingStarted.Value));
+                    return TimeFormatter.FormatTimeSpan(DateTime.Now.Subtract(FileRecordingStarted.Value));
                 }
             }
         }
@@ -168,9 +167,9 @@ public partial class DotPhotonsRecorderViewModel : ObservableObject
     [RelayCommand]
     public async Task Browse_Clicked()
     {
-        var folder = await GetPath();
-        if (folder is null) { return; }
-        var fileName = folder.Path.LocalPath;
+        var file = await GetPath();
+        if (file is null) { return; }
+        var fileName = file.Path.LocalPath;
         // The chosen extension is always replaced with ".photons".
         FilePath = System.IO.Path.Join(
             System.IO.Path.GetDirectoryName(fileName),
