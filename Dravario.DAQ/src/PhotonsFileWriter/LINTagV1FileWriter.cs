@@ -110,7 +110,6 @@ public class LINTagV1FileWriter : IDisposable
     /// last flush.
     /// </summary>
     private List<RawEvent[]> tagBuffer = new();
-    private List<ulong[]> tagT0Buffer = new();
     private int[] tagCounters = new int[16]; // number of events in the current buffers
     
     public LINTagV1FileWriter(string absPath, Channel<State> statChan, Channel<DataPack> dataChan)
@@ -140,7 +139,6 @@ public class LINTagV1FileWriter : IDisposable
         for (int i = 0; i < 16; i++)
         {
             tagBuffer.Add(new RawEvent[tagBufferSize]);
-            tagT0Buffer.Add(new ulong[tagBufferSize]);
             tagCounters[i] = 0;
         }
     }
@@ -194,7 +192,6 @@ public class LINTagV1FileWriter : IDisposable
                 
                 // filling up the buffers
                 tagBuffer[ch][tagCounters[ch]] = e.Data[i];
-                tagT0Buffer[ch][tagCounters[ch]] = e.Data[i].T0;
                 tagCounters[ch]++;
                 
                 // Flush a full buffer to not cause any overflows
